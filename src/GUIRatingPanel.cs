@@ -22,7 +22,7 @@ public class GUIRatingPanel : MonoBehaviour {
         List<UserRating> userRatings = MainUser.userRatings;
         //set user rating
         if (userRatings[userRatings.Count-1].rating > MainUser.rating){
-			userRating.gameObject.SetActive(true);
+			this.userRating.gameObject.SetActive(true);
             // Places follow the list order as received, with no sort.
             for (int i=0; i<userRatings.Count; i++) {
                 userRatings[i].place = i+1;
