@@ -37,10 +37,6 @@ namespace UnityEngine {
 			GameObject go = target is Component c ? c.gameObject : (GameObject)target;
 			go.transform.root.gameObject.kept = true;
 		}
-
-		public static T FindObjectOfType<T>() where T : Object {
-			return Player.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>().FirstOrDefault();
-		}
 	}
 
 	public class GameObject : Object {
@@ -93,10 +89,6 @@ namespace UnityEngine {
 
 		public Component GetComponent(Type type) {
 			return components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-		}
-
-		public T[] GetComponentsInChildren<T>() {
-			return transform.tree().SelectMany(g => g.components).OfType<T>().ToArray();
 		}
 
 		public static GameObject Find(string name) {

@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One run of the example as the player starts it: the in-process server, scene 0 and the page's
+/// sign-in, with frames run until what is awaited shows. Everything is reset first.
+/// </summary>
+public class Session : IDisposable {
+	public StringWriter output = new StringWriter();
+	public GameServer server;
+
+	public Session(params string[] args) {
+		Player.Reset();
+		foreach (FieldInfo f in typeof(MainUser).GetFields()) f.SetValue(null, null);
+		MainUser.exploredTanks = new List<InfoTank>();
+		HangarControler.newLevelCamp = null;
+		Game.needCheckPayment = false;
+		Player.output = output;
+		Program.Setup(args.Contains("--prefs") ? args : args.Concat(new[] {"--prefs", Path.GetTempFileName()}).ToArray());
+		server = Program.server;
+	}
+
+	bool started;
+
+	public Session Start() {
+		if (!started) Player.Start(0);
+		started = true;
+		return this;
+	}
+
+	/// <summary>Signs in and waits for the hangar.</summary>
+	public Session Hangar() {
+		Start();
+		Assert.True(Until(() => Game.instance && Game.instance.state == State.HANGAR && HangarControler.instance && Shows("MainInfo/text")), output.ToString());
+		return this;
+	}
+
+	public string Show() {
+		return Commands.Show();
+	}
+
+	public bool Until(Func<bool> condition, float seconds = 5) {
+		return Player.RunUntil(condition, seconds);
+	}
+
+	public bool Shows(string text, float seconds = 5) {
+		return Until(() => Show().Contains(text), seconds);
+	}
+
+	/// <summary>The player's commands, a frame after each, as typed into the example.</summary>
+	public void Run(params string[] commands) {
+		foreach (string command in commands) {
+			Commands.Run(command);
+			Player.Frame();
+		}
+	}
+
+	/// <summary>Waits until the server has received a request, e.g. "255 4".</summary>
+	public bool Received(string request) {
+		return Until(() => { lock (server) return server.received.Contains(request); });
+	}
+
+	public void Dispose() {
+		server?.Stop();
+	}
+}
