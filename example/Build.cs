@@ -8,7 +8,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Helpers that build what a saved Unity scene or prefab would hold: objects, their components and
 /// the inspector's references. A component's unset references are filled with fresh child objects
-/// named after the field; arrays, prefabs, shared references and event wiring are set by hand.
+/// named after the field (an image with the blank art of that name); arrays, prefabs, shared
+/// references and event wiring are set by hand.
 /// </summary>
 static class Build {
 	/// <summary>Components that a filled field's object needs beside the field's own type.</summary>
@@ -45,6 +46,7 @@ static class Build {
 			if (t == typeof(Sprite)) f.SetValue(c, Resources.Load<Sprite>("GUI/" + f.Name));
 			else if (t == typeof(GameObject)) f.SetValue(c, Obj(f.Name, c.transform));
 			else if (t == typeof(Transform)) f.SetValue(c, Obj(f.Name, c.transform).transform);
+			else if (t == typeof(Image)) f.SetValue(c, Img(f.Name, c.transform, "GUI/" + f.Name));
 			else if (typeof(Component).IsAssignableFrom(t)) f.SetValue(c, add(Obj(f.Name, c.transform), t, null, new string[0]));
 		}
 		return c;

@@ -54,7 +54,7 @@ public static class Commands {
 	static object member(object o, string part) {
 		int i = part.IndexOf('[');
 		string name = i < 0 ? part : part.Substring(0, i);
-		object v = o.GetType().GetField(name, any)?.GetValue(o) ?? o.GetType().GetProperty(name, any)?.GetValue(o) ?? ((Component)o).transform.Find(name).gameObject;
+		object v = o.GetType().GetField(name, any)?.GetValue(o) ?? o.GetType().GetProperty(name, any)?.GetValue(o) ?? (o as GameObject ?? ((Component)o).gameObject).transform.Find(name).gameObject;
 		if (i < 0) return v;
 		int index = int.Parse(part.Substring(i + 1).TrimEnd(']'));
 		return v is Transform t ? t.GetChild(index) : ((IList)v)[index];
@@ -112,6 +112,8 @@ public static class Commands {
 		string line = "";
 		Text text = g.GetComponent<Text>();
 		if (text && text.enabled && text.text != "") line += " \"" + text.text + "\"" + color(text);
+		InputField input = g.GetComponent<InputField>();
+		if (input && input.text != "") line += " \"" + input.text + "\"";
 		Image image = g.GetComponent<Image>();
 		if (image && image.enabled && image.sprite) line += " [sprite " + image.sprite.name + "]" + color(image) + (image.fillAmount < 1 ? " [fill " + image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) + "]" : "");
 		RawImage raw = g.GetComponent<RawImage>();

@@ -33,8 +33,15 @@ public static class Program {
 			server = new GameServer();
 			who = server.SignIn(server.players.Find(p => p.social == social && (who == null || p.firstName == who || p.socialId + "" == who)));
 			address = new[] {"127.0.0.1", server.tcpPort + "", server.httpPort + ""};
+			// What a second example needs to play on this server: --server and --player.
+			Player.Write("server 127.0.0.1:" + server.tcpPort + ":" + server.httpPort);
+			foreach (ServerPlayer p in server.players) Player.Write("player " + p.name + " " + server.SignIn(p));
 		}
 		foreach (string host in new[] {Game.host, "api.vk.com", "graph.facebook.com"}) Player.hosts[host] = "http://" + address[0] + ":" + address[2];
+		// VK's order window, unpaid here, closes and the page asks the game to check the payment.
+		Player.page = (function, values) => {
+			if (function == "Order") Game.instance.GetComponent<VKApi>().checkPaiment("");
+		};
 		Scenes.Register(address[0], int.Parse(address[1]), game => {
 			// The hosting page's part: the sign-in it got, handed to the game.
 			if (social == 1) {

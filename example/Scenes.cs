@@ -344,6 +344,7 @@ static class Scenes {
 		Add<Camera>(Obj("Main Camera")).tag = "MainCamera";
 		Make<BattleController>("Canvas", null, b => {
 			Transform c = b.transform;
+			b.GetComponent<RectTransform>().sizeDelta = new Vector2(Screen.width, Screen.height);
 			b.tankPrefab = Load("Prefabs/Battle/Tank");
 			b.hpBarPrefab = Load("Prefabs/GUI/HPBar");
 			Cells cells = Add<Cells>(Obj("Field", c), null, "skillPanel");

@@ -35,10 +35,11 @@ public class Session : IDisposable {
 		return this;
 	}
 
-	/// <summary>Signs in and waits for the hangar.</summary>
+	/// <summary>Signs in and waits for the hangar, then half a second, as a player looks before clicking.</summary>
 	public Session Hangar() {
 		Start();
 		Assert.True(Until(() => Game.instance && Game.instance.state == State.HANGAR && HangarControler.instance && Shows("MainInfo/text")), output.ToString());
+		Until(() => false, 0.55f);
 		return this;
 	}
 

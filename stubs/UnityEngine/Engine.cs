@@ -41,7 +41,10 @@ namespace UnityEngine {
 		}
 
 		public static void OpenURL(string url) { Player.Write("OpenURL " + url); }
-		public static void ExternalCall(string functionName, params object[] args) { Player.Write("ExternalCall " + functionName + "(" + string.Join(", ", args) + ")"); }
+		public static void ExternalCall(string functionName, params object[] args) {
+			Player.Write("ExternalCall " + functionName + "(" + string.Join(", ", args) + ")");
+			Player.page(functionName, args);
+		}
 		public static void ExternalEval(string script) { Player.Write("ExternalEval " + script); }
 	}
 
