@@ -10,13 +10,6 @@ public class HangarTests {
 		return Regex.Matches(screen, pattern).Select(m => m.Groups[1].Value).ToArray();
 	}
 
-	/// <summary>Runs a request-sending command once the half-second send throttle has passed.</summary>
-	static void send(Session s, params string[] commands) {
-		foreach (string c in commands) {
-			s.Run("wait 0.55", c);
-		}
-	}
-
 	[Fact]
 	public void ScreensOpenWithTitlesTheMainButtonGoesBackAndTheMenuSlidesInAndOut() {
 		using Session s = new Session().Hangar();
@@ -156,7 +149,7 @@ public class HangarTests {
 		Assert.Contains("LABORATORY/SkillPanel/countText \"2\"", s.Show());
 		s.Run("click GUIFlagsBottom.toggles[1]", "call HangarControler.onLaboratoryClick", "click GUILaboratory.tankWidgets[0]");
 		Assert.Contains("LABORATORY/bottom/priceText \"300\"", s.Show());
-		send(s, "click GUILaboratory.bottom.Buy");
+		s.Send("click GUILaboratory.bottom.Buy");
 		Assert.True(s.Shows("LABORATORY/premiumTank1 [sprite GUI/greenSprite]"));
 		Assert.True(s.Until(() => MainUser.gold == 1700));
 	}
@@ -256,9 +249,9 @@ public class HangarTests {
 	[Fact]
 	public void ANewLevelAfterABattleShowsInTheHangarAndSharesOnVk() {
 		using Session s = new Session("--player", "Alexei").Hangar();
-		send(s, "call HangarControler.onBattle");
+		s.Send("call HangarControler.onBattle");
 		Assert.True(s.Shows("Canvas/Timer/turnText \"Your turn\""));
-		while (!s.Show().Contains("Canvas/Results")) send(s, "call BattleController.skipTurn");
+		while (!s.Show().Contains("Canvas/Results")) s.Send("call BattleController.skipTurn");
 		s.Run("click GUIResultController.ok");
 		Assert.True(s.Shows("Canvas/DialogNewLevel/descr \"You have reached level 3!\""));
 		Assert.Contains("Canvas/DialogNewLevel/REICH [sprite GUI/Flags/REICH]", s.Show());

@@ -17,17 +17,28 @@ public class Session : IDisposable {
 	public GameServer server;
 
 	public Session(params string[] args) {
-		Player.Reset();
-		foreach (FieldInfo f in typeof(MainUser).GetFields()) f.SetValue(null, null);
-		MainUser.exploredTanks = new List<InfoTank>();
-		HangarControler.newLevelCamp = null;
-		Game.needCheckPayment = false;
+		reset();
 		Player.output = output;
 		Program.Setup(args.Contains("--prefs") ? args : args.Concat(new[] {"--prefs", Path.GetTempFileName()}).ToArray());
 		server = Program.server;
 	}
 
 	bool started;
+
+	/// <summary>What a closed page leaves: no object, no player data.</summary>
+	static void reset() {
+		Player.Reset();
+		foreach (FieldInfo f in typeof(MainUser).GetFields()) f.SetValue(null, null);
+		MainUser.exploredTanks = new List<InfoTank>();
+		HangarControler.newLevelCamp = null;
+		Game.needCheckPayment = false;
+	}
+
+	/// <summary>The page loaded again: the game starts afresh on the same server.</summary>
+	public void Restart() {
+		reset();
+		Player.Start(0);
+	}
 
 	public Session Start() {
 		if (!started) Player.Start(0);
@@ -61,6 +72,11 @@ public class Session : IDisposable {
 			Commands.Run(command);
 			Player.Frame();
 		}
+	}
+
+	/// <summary>Runs request-sending commands once the half-second send throttle has passed.</summary>
+	public void Send(params string[] commands) {
+		foreach (string c in commands) Run("wait 0.55", c);
 	}
 
 	/// <summary>Waits until the server has received a request, e.g. "255 4".</summary>
