@@ -10,9 +10,9 @@ using System.Net.Http;
 using System.Threading.Tasks;
 
 namespace UnityEngine {
-	public enum RuntimePlatform { WindowsPlayer, WindowsWebPlayer, OSXWebPlayer, WindowsEditor, OSXEditor, LinuxEditor, IPhonePlayer, Android, WebGLPlayer }
+	public enum RuntimePlatform { WindowsWebPlayer, WindowsEditor, IPhonePlayer, Android, WebGLPlayer }
 
-	public enum SystemLanguage { English, Russian, German, French }
+	public enum SystemLanguage { English, Russian }
 
 	public static class Time {
 		public static float time;
@@ -25,11 +25,9 @@ namespace UnityEngine {
 	}
 
 	public static class Application {
-		public static int loadedLevel;
-
 		public static RuntimePlatform platform { get { return Player.platform; } }
-		public static bool isWebPlayer { get { return platform == RuntimePlatform.WindowsWebPlayer || platform == RuntimePlatform.OSXWebPlayer; } }
-		public static bool isEditor { get { return platform.ToString().EndsWith("Editor"); } }
+		public static bool isWebPlayer { get { return platform == RuntimePlatform.WindowsWebPlayer; } }
+		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor; } }
 		public static SystemLanguage systemLanguage { get { return Player.language; } }
 
 		public static void LoadLevel(int index) { Player.LoadLevel(index); }
@@ -128,7 +126,7 @@ namespace UnityEngine {
 	public class WWW {
 		static HttpClient client = new HttpClient();
 		Task<byte[]> task;
-		public string url;
+		string url;
 
 		public WWW(string url) {
 			this.url = url;
@@ -138,9 +136,8 @@ namespace UnityEngine {
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
-		public byte[] bytes { get { return task.IsCompletedSuccessfully ? task.Result : new byte[0]; } }
-		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-		public string error { get { return task.IsFaulted ? task.Exception.InnerException.Message : null; } }
+		/// <summary>Empty when the request failed, as in Unity.</summary>
+		public string text { get { return task.IsCompletedSuccessfully ? System.Text.Encoding.UTF8.GetString(task.Result) : ""; } }
 		public Texture2D texture { get { return new Texture2D { name = url }; } }
 	}
 

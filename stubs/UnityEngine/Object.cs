@@ -19,7 +19,6 @@ namespace UnityEngine {
 		public static implicit operator bool(Object o) { return !dead(o); }
 		public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name; }
 
 		/// <summary>Marks the object destroyed at the end of the frame.</summary>
 		public static void Destroy(Object obj) {
@@ -29,7 +28,7 @@ namespace UnityEngine {
 		/// <summary>A template from Resources.Load is built afresh; anything else cannot be copied here.</summary>
 		public static T Instantiate<T>(T original) where T : Object {
 			GameObject template = original as GameObject;
-			if (template == null || template.builder == null) throw new NotSupportedException("only prefab templates can be instantiated: " + original);
+			if (template == null || template.builder == null) throw new NotSupportedException("only prefab templates can be instantiated: " + original.name);
 			return template.builder() as T;
 		}
 
@@ -63,7 +62,6 @@ namespace UnityEngine {
 		}
 
 		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value) {
@@ -129,7 +127,6 @@ namespace UnityEngine {
 
 		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public Vector3 position { get { return _parent == null ? localPosition : _parent.position + localPosition; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		public void Rotate(float x, float y, float z) {
@@ -185,8 +182,6 @@ namespace UnityEngine {
 			c.step();
 			return c;
 		}
-
-		public void StopAllCoroutines() { coroutines.Clear(); }
 	}
 
 	public class Coroutine {
@@ -198,7 +193,7 @@ namespace UnityEngine {
 		/// <summary>Runs to the next yield once what it waits for is ready.</summary>
 		internal void step() {
 			object wait = routine.Current;
-			if (done || wait is WWW w && !w.isDone || wait is WaitForSeconds s && Time.time < s.until || wait is Coroutine c && !c.done) return;
+			if (done || wait is WWW w && !w.isDone) return;
 			try {
 				done = !routine.MoveNext();
 			} catch (Exception e) {
@@ -206,11 +201,5 @@ namespace UnityEngine {
 				Debug.LogException(e);
 			}
 		}
-	}
-
-	public class WaitForSeconds {
-		internal float until;
-
-		public WaitForSeconds(float seconds) { until = Time.time + seconds; }
 	}
 }

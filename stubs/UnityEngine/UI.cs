@@ -15,7 +15,6 @@ namespace UnityEngine.Events {
 		List<A> listeners = new List<A>();
 
 		public void AddListener(A call) { listeners.Add(call); }
-		public void RemoveListener(A call) { listeners.Remove(call); }
 
 		protected void invoke(Action<A> call) {
 			foreach (A a in listeners.ToList()) {
