@@ -47,8 +47,6 @@ namespace UnityEngine {
 		public string tag = "Untagged";
 		public Transform transform;
 
-		public GameObject() : this("New Game Object") {}
-
 		public GameObject(string name) {
 			this.name = name;
 			Player.objects.Add(this);
