@@ -71,6 +71,19 @@ static class Build {
 		return t;
 	}
 
+	/// <summary>A handler without an argument on a toggle: it runs on switching on, once a switch.</summary>
+	public static UnityAction<bool> OnSwitchOn(UnityAction click) {
+		return on => { if (on) click(); };
+	}
+
+	/// <summary>A toggle with T on it, the method of T that click names run on switching on.</summary>
+	public static T Tgl<T>(string name, Transform parent, ToggleGroup group, Func<T, UnityAction> click, Action<T> setup = null, params UnityAction<bool>[] changed) where T : Component {
+		Toggle t = Tgl(name, parent, group, changed);
+		T c = Add(t.gameObject, setup);
+		t.onValueChanged.AddListener(OnSwitchOn(click(c)));
+		return c;
+	}
+
 	/// <summary>A button with T on it, its click wired to the method of T that click names.</summary>
 	public static T Btn<T>(string name, Transform parent, Func<T, UnityAction> click, Action<T> setup = null) where T : Component {
 		Button b = Btn(name, parent, null);

@@ -9,8 +9,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The player's commands: call Type.method [args], click Type.path, set Type.path value,
-/// wait seconds, show and quit. A path starts at the first active component of the type on which it
+/// The player's commands: call Type.method [args], click Type.path, drag Type.path dx,
+/// set Type.path value, wait seconds, show and quit. A path starts at the first active component of the type on which it
 /// leads somewhere, and follows
 /// fields, properties, child objects by name and [index] (of a list, or a transform's children).
 /// </summary>
@@ -24,6 +24,7 @@ public static class Commands {
 			case "": break;
 			case "call": call(w[1], w.Length > 2 ? w[2].Split(' ') : new string[0]); break;
 			case "click": click(resolve(w[1]), w[1]); break;
+			case "drag": drag(resolve(w[1]), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
 			case "set": set(w[1], w.Length > 2 ? w[2] : ""); break;
 			case "wait": Player.RunUntil(() => false, float.Parse(w[1], CultureInfo.InvariantCulture)); break;
 			case "show": Player.Write(Show()); break;
@@ -61,7 +62,6 @@ public static class Commands {
 	}
 
 	static object convert(string s, Type t) {
-		if (t == typeof(BaseEventData)) return new PointerEventData { delta = new Vector2(float.Parse(s, CultureInfo.InvariantCulture), 0) };
 		return t.IsEnum ? Enum.Parse(t, s) : Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
 	}
 
@@ -74,7 +74,7 @@ public static class Commands {
 
 	/// <summary>A click on a Button, or switching a Toggle on, as the player can: active and interactable.</summary>
 	static void click(object target, string path) {
-		GameObject g = target as GameObject ?? ((Component)target).gameObject;
+		GameObject g = gameObject(target);
 		Selectable s = g.GetComponent<Toggle>() ?? (Selectable)g.GetComponent<Button>();
 		if (!s || !s.isActiveAndEnabled || !s.interactable) {
 			Player.Write("cannot click " + path);
@@ -83,6 +83,15 @@ public static class Commands {
 		} else {
 			((Button)s).onClick.Invoke();
 		}
+	}
+
+	/// <summary>A horizontal drag over the object, handed to its EventTrigger as the EventSystem does.</summary>
+	static void drag(object target, float dx) {
+		gameObject(target).GetComponent<EventTrigger>().OnDrag(new PointerEventData { delta = new Vector2(dx, 0) });
+	}
+
+	static GameObject gameObject(object target) {
+		return target as GameObject ?? ((Component)target).gameObject;
 	}
 
 	static void set(string path, string value) {

@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Build;
 
@@ -61,7 +63,9 @@ static class Scenes {
 		Dialog<GUIDialogWarning>("DialogWarning", (d, t) => Btn("ok", t, d.onOk, "ok"));
 		Dialog<GUIDialogAddTank>("DialogAddTank", (d, t) => {
 			ToggleGroup group = d.gameObject.AddComponent<ToggleGroup>();
-			d.widgets = Enumerable.Range(1, 3).Select(i => Add<GUITPTankWidget>(Tgl("tank" + i, t, group, d.onCheck).gameObject)).ToArray();
+			d.widgets = Enumerable.Range(1, 3).Select(i => Tgl<GUITPTankWidget>("tank" + i, t, group, w => w.onClick, null, d.onCheck)).ToArray();
+			// A bare tank description shows no star.
+			foreach (GUITPTankWidget w in d.widgets) foreach (Image star in new[] {w.starGoldSprite, w.starFillSprite}) Hidden(star.gameObject);
 			d.grey = Btn("cancel", t, d.close, "cancel");
 			d.green = Btn("add", t, d.add, "add");
 		});
@@ -84,12 +88,7 @@ static class Scenes {
 	}
 
 	static void Widgets() {
-		Prefab("Prefabs/GUI/TankWidget", () => {
-			Toggle toggle = Make<Toggle>("TankWidget", null);
-			GUITPTankWidget widget = Add<GUITPTankWidget>(toggle.gameObject);
-			toggle.onValueChanged.AddListener(on => widget.onClick());
-			return toggle.gameObject;
-		});
+		Prefab("Prefabs/GUI/TankWidget", () => Tgl<GUITPTankWidget>("TankWidget", null, null, w => w.onClick).gameObject);
 		Prefab("Prefabs/GUI/AddTankWidget", () => Btn("AddTankWidget", null, null, "addTank").gameObject);
 		Prefab("Prefabs/GUI/BuySlotWidget", () => Add<GUITPLoWidget>(Btn("BuySlotWidget", null, null, "buySlot").gameObject, null, "loText").gameObject);
 		Prefab("Prefabs/GUI/BuySlotOrLevelWidget", () => Add<GUITPLoWidget>(Btn("BuySlotOrLevelWidget", null, null).gameObject).gameObject);
@@ -146,19 +145,6 @@ static class Scenes {
 			GUILeftMenu menu = LeftMenu(h);
 			h.mainButton = Btn<GUITPMainButton>("MainButton", c, b => b.onClick, b => b.leftMenu = menu);
 			h.mainButton.icon.sprite = h.mainButton.menuIcon;
-			Make<GUIFlagsBottom>("FlagsBottom", c, f => {
-				ToggleGroup group = f.gameObject.AddComponent<ToggleGroup>();
-				f.toggles = nations.Select((n, i) => {
-					Toggle t = Tgl(n, f.transform, group, f.setActive);
-					GUIFlagCheck check = Add<GUIFlagCheck>(t.gameObject, fc => {
-						fc.nation = i + 1;
-						fc.defaultObject = Img("default", fc.transform, "GUI/Flags/" + n).gameObject;
-						fc.checkObject = Hidden(Img("checked", fc.transform, "GUI/Flags/" + n + "Checked").gameObject);
-					});
-					t.onValueChanged.AddListener(check.setActive);
-					return t;
-				}).ToArray();
-			});
 			Btn<GUIBattleButton>("BattleButton", c, b => h.onBattle, b => {
 				b.gameObject.AddComponent<Image>().sprite = Resources.Load<Sprite>("GUI/BattleButton");
 				b.rusSprite = Resources.Load<Sprite>("GUI/BattleButtonRU");
@@ -182,7 +168,28 @@ static class Scenes {
 			f.noFrieands = Label("noFriends", f.transform).gameObject;
 		});
 		Btn("InviteButton", friends.transform, friends.onInvite, "invite");
+		Make<GUIFlagsBottom>("FlagsBottom", t, f => {
+			ToggleGroup group = f.gameObject.AddComponent<ToggleGroup>();
+			f.toggles = nations.Select((n, i) => Flag(n, i, f.transform, group, false, f.setActive, fc => f.onClick)).ToArray();
+		});
 		return home;
+	}
+
+	/// <summary>
+	/// A nation's flag toggle, on or off as saved, its image swapped by GUIFlagCheck; click's handler
+	/// plays when it is switched on.
+	/// </summary>
+	static Toggle Flag(string n, int i, Transform parent, ToggleGroup group, bool on, UnityAction<bool> changed, Func<GUIFlagCheck, UnityAction> click) {
+		Toggle t = Tgl(n, parent, group);
+		t.isOn = on;
+		GUIFlagCheck check = Add<GUIFlagCheck>(t.gameObject, fc => {
+			fc.nation = i + 1;
+			fc.defaultObject = Img("default", fc.transform, "GUI/Flags/" + n).gameObject;
+			fc.checkObject = Img("checked", fc.transform, "GUI/Flags/" + n + "Checked").gameObject;
+		});
+		check.setActive(on);
+		foreach (UnityAction<bool> a in new[] {changed, check.setActive, OnSwitchOn(click(check))}) t.onValueChanged.AddListener(a);
+		return t;
 	}
 
 	static GUILeftMenu LeftMenu(HangarControler h) {
@@ -216,7 +223,13 @@ static class Scenes {
 				p.BuySlotWidget = Load("Prefabs/GUI/BuySlotWidget");
 				p.BuySlotOrLevelWidget = Load("Prefabs/GUI/BuySlotOrLevelWidget");
 				p.tankContainer = Make<TankContainer>("TankContainer", p.transform);
-				Make<GUITPDrageble>("Drag", p.transform, d => { d.speed = 1; d.tankContainer = p.tankContainer.transform; });
+				Make<GUITPDrageble>("Drag", p.transform, d => {
+					d.speed = 1;
+					d.tankContainer = p.tankContainer.transform;
+					EventTrigger.Entry drag = new EventTrigger.Entry { eventID = EventTriggerType.Drag };
+					drag.callback.AddListener(d.onGrag);
+					d.gameObject.AddComponent<EventTrigger>().triggers.Add(drag);
+				});
 				p.tpPanel = Make<GUITPPanel>("Panel", p.transform, tp => {
 					tp.nextTankText = Label("nextTank", tp.transform).gameObject;
 					tp.nextTankWidget = Btn<GUINextTankWidget>("nextTankWidget", tp.transform, w => tp.onNextTank, NotExplored);
@@ -232,12 +245,12 @@ static class Scenes {
 			}),
 			Make<GUILaboratory>("LABORATORY", c, l => {
 				ToggleGroup group = l.gameObject.AddComponent<ToggleGroup>();
-				l.skillWidgets = Enumerable.Range(1, 3).Select(i => Add<GUILSkillWidget>(Tgl("skill" + i, l.transform, group, l.onCheck).gameObject)).ToArray();
-				l.tankWidgets = Enumerable.Range(1, 3).Select(i => Add<GUILTankWidget>(Tgl("premiumTank" + i, l.transform, group, l.onCheck).gameObject, w => {
+				l.skillWidgets = Enumerable.Range(1, 3).Select(i => Tgl<GUILSkillWidget>("skill" + i, l.transform, group, w => w.onClick, null, l.onCheck)).ToArray();
+				l.tankWidgets = Enumerable.Range(1, 3).Select(i => Tgl<GUILTankWidget>("premiumTank" + i, l.transform, group, w => w.onClick, w => {
 					w.gameObject.AddComponent<Image>();
 					w.disable = Obj("disable", w.transform);
 					w.needNationLevel = Make<Text>("needNationLevel", w.disable.transform);
-				})).ToArray();
+				}, l.onCheck)).ToArray();
 				l.skillPanel = Make<GUILSkillPanel>("SkillPanel", l.transform, s => {
 					s.nextLevel = Obj("nextLevel", s.transform);
 					s.nextPowerLabelText = Make<Text>("nextPowerLabelText", s.nextLevel.transform);
@@ -252,7 +265,10 @@ static class Scenes {
 			Make<GUIRating>("ACHIEVEMENTS", c, r => {
 				r.nationsBattles = nations.Select(n => Make<Text>(n + "Battles", r.transform)).ToArray();
 				r.nationsWins = nations.Select(n => Make<Text>(n + "Wins", r.transform)).ToArray();
-				Make<GUIRatingPanel>("Leaderboard", r.transform, p => p.PlayerRating = Load("Prefabs/GUI/PlayerRating"));
+				Make<GUIRatingPanel>("Leaderboard", r.transform, p => {
+					p.PlayerRating = Load("Prefabs/GUI/PlayerRating");
+					p.userRating = Btn<GUIRatingPlayer>("userRating", p.transform, u => u.onClick);
+				});
 			}),
 			Make<GUISingleMap>("SINGLE_MAP", c, m => {
 				m.container = Obj("map", m.transform).transform;
@@ -275,14 +291,15 @@ static class Scenes {
 				}).gameObject);
 				g.toggles = new[] {("premium", (UnityEngine.Events.UnityAction<bool>)g.onPremium), ("gold", g.onGold), ("exchange", g.onExchange)}.Select(tab => {
 					Toggle t = Tgl(tab.Item1 + "Tab", g.transform, group, tab.Item2);
-					t.onValueChanged.AddListener(Add<GUIGOTab>(t.gameObject, b => b.text = Label(tab.Item1, t.transform)).onChange);
+					// As GUIGOTab leaves a tab that is not selected.
+					t.onValueChanged.AddListener(Add<GUIGOTab>(t.gameObject, b => (b.text = Label(tab.Item1, t.transform)).color = Data.HexToColor("879CA7")).onChange);
 					return t;
 				}).ToArray();
 			}),
 			Make<GUIUpgradeTank>("UPGRADE_TANK", c, u => {
 				ToggleGroup group = u.gameObject.AddComponent<ToggleGroup>();
-				u.toggleGun = Tgl("gun", u.transform, group, u.onCheck);
-				u.toggleArmor = Tgl("armor", u.transform, group, u.onCheck);
+				u.toggleGun = Tgl("gun", u.transform, group, u.onCheck, OnSwitchOn(u.onClick));
+				u.toggleArmor = Tgl("armor", u.transform, group, u.onCheck, OnSwitchOn(u.onClick));
 				u.levelGunText = Make<Text>("levelGunText", u.toggleGun.transform);
 				u.priceGunText = Make<Text>("priceGunText", u.toggleGun.transform);
 				u.resImageGun = Make<Image>("resImageGun", u.toggleGun.transform);
@@ -298,7 +315,11 @@ static class Scenes {
 				Btn("Research", e.bottom.transform, e.onExplore, "research");
 			}),
 			Make<GUIDaily>("DAILY", c, d => {
-				d.days = Enumerable.Range(1, 5).Select(i => Tgl("day" + i, d.transform, null)).ToArray();
+				d.days = Enumerable.Range(1, 5).Select(i => {
+					Toggle t = Tgl("day" + i, d.transform, null);
+					t.onValueChanged.AddListener(Add<GUIToggleClick>(t.gameObject).onCheckTank);
+					return t;
+				}).ToArray();
 				Btn("Collect", d.transform, d.onCollect, "collect");
 			}),
 			Make<GUIFriendInfo>("FRIEND_INFO", c, f => {
@@ -306,11 +327,7 @@ static class Scenes {
 				f.nationsWins = nations.Select(n => Make<Text>(n + "Wins", f.transform)).ToArray();
 				f.TankWidget = Load("Prefabs/GUI/TankWidget");
 				f.groop = f.gameObject.AddComponent<ToggleGroup>();
-				f.toggles = nations.Select((n, i) => {
-					Toggle t = Tgl(n, f.transform, f.groop, f.onCheck);
-					Add<GUIFlagCheck>(t.gameObject, fc => fc.nation = i + 1);
-					return t;
-				}).ToArray();
+				f.toggles = nations.Select((n, i) => Flag(n, i, f.transform, f.groop, i == 0, f.onCheck, fc => fc.onClick)).ToArray();
 			}),
 		}.Select(s => Hidden(s.gameObject)).ToArray();
 	}
@@ -349,6 +366,12 @@ static class Scenes {
 			b.hpBarPrefab = Load("Prefabs/GUI/HPBar");
 			Cells cells = Add<Cells>(Obj("Field", c), null, "skillPanel");
 			b.field = cells.transform;
+			// The server's field, a cell "x,y" where TankController places a tank standing on it.
+			foreach (int x in Enumerable.Range(0, ServerBattle.width)) {
+				foreach (int y in Enumerable.Range(0, ServerBattle.height)) {
+					Btn(x + "," + y, b.field, () => cells.onCellClick(x, y)).transform.localPosition = new Vector2(x, y) * TankController.cellSize;
+				}
+			}
 			b.skillPanel = cells.skillPanel = Make<GUISkillPanel>("SkillPanel", c, p => {
 				ToggleGroup group = p.GetComponent<ToggleGroup>();
 				p.cells = cells;
@@ -363,7 +386,7 @@ static class Scenes {
 					w.nameL = Make<Text>("nameL", w.go.transform);
 					w.tankTexture = Make<Image>("tankTexture", w.go.transform);
 				});
-				p.backButton = Hidden(Btn("Back", p.transform, p.onBack, "back").gameObject);
+				p.backButton = Hidden(Btn("Back", p.transform, (UnityAction)p.onButton + p.onBack, "back").gameObject);
 			});
 			b.timer = Make<GUITimer>("Timer", c);
 			Make<GUIBattleAvatar>("LeftAvatar", c).isLeft = true;

@@ -7,12 +7,23 @@ public class GUIFriends : MonoBehaviour {
 	public GameObject noFrieands;
 	// Use this for initialization
 	void Start () {
+		Messages.instance.onSetFriends += init;
+		init();
+	}
+
+	void OnDestroy () {
+		Messages.instance.onSetFriends -= init;
+	}
+
+	/// <summary>
+	/// Draws the friend list afresh, at Start and whenever the server answers with the app friends.
+	/// </summary>
+	public void init () {
+		foreach (Transform t in container) Destroy(t.gameObject);
 		if (Data.instance.friends != null && Data.instance.friends.Count > 0) {
 			noFrieands.SetActive(false);
 			foreach (Friend f in Data.instance.friends) {
 				GameObject go = (GameObject)Instantiate (FriendView);
-				// Friend views are created once at Start; a friend list that changes later is not
-				// shown.
 				go.transform.parent = container;
 				go.GetComponent<GUIFriendView>().init(f);
 				go.transform.localScale = new Vector3(1f,1f,1f); 

@@ -19,6 +19,7 @@ public class GUISMRegion : MonoBehaviour
 	public void init(CampRegion cr){
 		image = GetComponent<Image>();
 		campRegion = cr;
+		isUpdate = false;
 
 		int campNum = MainUser.selectedCampNum;
 		// Regions up to the current campaign region take the player's campaign colour; the rest

@@ -37,7 +37,7 @@ public class GUISingleMap : MonoBehaviour
 				Debug.Log("lol");
 			}
 			if (parentTr != null) {
-				parentTr.gameObject.AddComponent<GUISMRegion> ().init (cr);
+				(parentTr.GetComponent<GUISMRegion> () ?? parentTr.gameObject.AddComponent<GUISMRegion> ()).init (cr);
 				if (cr.number [campNum] - 1 == HangarControler.instance.currentCampaign.campaignRegion) {
 
 					Transform parent = container.parent;

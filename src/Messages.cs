@@ -18,6 +18,7 @@ public class Messages : MonoBehaviour {
 	public event updateUserDelegate onExploreTank;
 	public event updateCampaignDelegate onUpdateCampaign;
 	public event updateRating onRating;
+	public event updateUserDelegate onSetFriends;
 
 	/// <summary>
 	/// The two sides of the current battle, index 0 the player's, and the player's battle skills.
@@ -187,6 +188,7 @@ public class Messages : MonoBehaviour {
 				}
 			}
 		}
+		if (onSetFriends != null) onSetFriends();
 	}
 
 	// 9: player id long, rating int, place int, campaign count, each: wins int, defeats int,

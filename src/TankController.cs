@@ -4,7 +4,7 @@ using UnityEngine;
 /// A tank on the battle field, standing on its cell; its top is where the HP bar follows.
 /// </summary>
 public class TankController : MonoBehaviour {
-	const float cellSize = 64f;
+	public const float cellSize = 64f;
 
 	public BattleTank battleTank;
 	public Transform top;

@@ -50,7 +50,7 @@ public class VKApi : SocialAPI
         {
             www = new WWW("https://" + Game.host + "/tg/vk/authkey.php?accessToken=" + _accessToken);
         }
-		else if (Application.isWebPlayer)
+		else if (Application.isWebPlayer || Application.platform == RuntimePlatform.WebGLPlayer)
 		{
 			Application.ExternalCall("console.log", "isWebPlayer");
 			www = new WWW("https://" + Game.host + "/tg/vk/authkeyweb.php?auth=" + _auth_key + "&uid=" + _id);

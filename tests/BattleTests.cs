@@ -8,7 +8,7 @@ public class BattleTests {
 	/// <summary>A click on the first enemy alive.</summary>
 	static string enemy() {
 		BattleTank t = Messages.instance.battleCampaigns[1].battleTanks.First(b => !b.isDead);
-		return "call Cells.onCellClick " + t.x + " " + t.y;
+		return "click Cells." + t.x + "," + t.y;
 	}
 
 	/// <summary>Attacks on the first enemy alive until the results show, a request each half second.</summary>
@@ -38,14 +38,14 @@ public class BattleTests {
 		Assert.Contains("HPBar/cont/star/starSprite [sprite GUI/star] [fill 0.17]", screen);
 		Assert.Contains("HPBar/cont/progress/fill [sprite GUI/hpFill] {C00202}", screen);
 		s.Run("click GUISkillPanel.widgets[0]");
-		s.Send("call Cells.onCellClick 7 0", "call Cells.onCellClick 3 3");
+		s.Send("click Cells.7,0", "click Cells.3,3");
 		Assert.True(s.Shows("Canvas/HPBar [at 192,192]"));
 		Assert.Contains("HPBar/DamageLabel \"-156\"", s.Show());
 		Assert.Contains("Canvas/SkillPanel/artillery [not interactable]", s.Show());
 		s.Send("call BattleController.skipTurn");
 		Assert.True(s.Shows("HPBar/cont/hpLabel \"80\"") && s.Shows("Canvas/SkillPanel/repair/countL"));
 		s.Run("click GUISkillPanel.widgets[2]");
-		s.Send("call Cells.onCellClick 3 3");
+		s.Send("click Cells.3,3");
 		Assert.True(s.Shows("HPBar/cont/hpLabel \"110\""));
 		Assert.Contains("Canvas/DamageLabel \"+30\" {00D000", s.Show());
 		attack(s);
@@ -76,7 +76,7 @@ public class BattleTests {
 	[Fact]
 	public void SigningInAgainDuringABattleReturnsToIt() {
 		using Session s = new Session().Hangar();
-		s.Send("call HangarControler.onBattle", "call Cells.onCellClick 7 0");
+		s.Send("call HangarControler.onBattle", "click Cells.7,0");
 		Assert.True(s.Shows("HPBar/cont/hpLabel \"126\""));
 		s.Restart();
 		Assert.True(s.Shows("Canvas/Timer/turnText \"Your turn\""));
@@ -99,7 +99,7 @@ public class BattleRuleTests {
 		Assert.True(s.Shows("Canvas/SkillPanel/repair/countL"));
 		Assert.DoesNotContain("premiumTank [not interactable]", s.Show());
 		s.Run("click GUISkillPanel.tankWidget");
-		s.Send("call Cells.onCellClick 1 0");
+		s.Send("click Cells.1,0");
 		Assert.True(s.Shows("HPBar/cont/premStar [sprite GUI/premStar]"));
 		Assert.Contains("HPBar/cont/tankLabel \"Pz.Kpfw. 35 (t)\"", s.Show());
 		Assert.Contains("Canvas/SkillPanel/premiumTank [on] [not interactable]", s.Show());

@@ -51,7 +51,7 @@ public class HangarTests {
 	[Fact]
 	public void TheTankPlantListsTanksAndSlotsAndShowsTheSelectedTank() {
 		using Session s = new Session().Hangar();
-		s.Run("call HangarControler.onTankPlantClick", "click GUITankPlant.widgets[1]", "call GUITPDrageble.onGrag 30");
+		s.Run("call HangarControler.onTankPlantClick", "click GUITankPlant.widgets[1]", "drag GUITankPlant.Drag 30");
 		string screen = s.Show();
 		Assert.Equal(new[] {"Pz.Kpfw. II", "Pz.Kpfw. II", "Panzerjager I", "Wespe", "Pz.Kpfw. 35 (t)"}, all(screen, "container/TankWidget/nameText \"([^\"]+)\""));
 		Assert.Contains("container/AddTankWidget/addTank \"Add a tank\"", screen);
@@ -147,7 +147,7 @@ public class HangarTests {
 		s.Run("click GUILaboratory.bottom.Buy");
 		Assert.True(s.Shows("LABORATORY/skill1/levelText \"II\""));
 		Assert.Contains("LABORATORY/SkillPanel/countText \"2\"", s.Show());
-		s.Run("click GUIFlagsBottom.toggles[1]", "call HangarControler.onLaboratoryClick", "click GUILaboratory.tankWidgets[0]");
+		s.Run("click HangarControler.mainButton", "click GUIFlagsBottom.toggles[1]", "call HangarControler.onLaboratoryClick", "click GUILaboratory.tankWidgets[0]");
 		Assert.Contains("LABORATORY/bottom/priceText \"300\"", s.Show());
 		s.Send("click GUILaboratory.bottom.Buy");
 		Assert.True(s.Shows("LABORATORY/premiumTank1 [sprite GUI/greenSprite]"));
@@ -303,14 +303,14 @@ public class HangarRuleTests {
 	[Fact]
 	public void UpgradesLockAMaxedStatRefuseMaxedAndPremiumTanksAndNeedResources() {
 		using Session s = new Session("--player", "Maria").Hangar();
-		s.Run("call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank");
+		s.Run("click HangarControler.mainButton", "call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank");
 		Assert.Contains("Canvas/DialogWarning/text \"This tank is fully upgraded.\"", s.Show());
-		s.Run("click GUIDialogWarning.ok", "click GUIFlagsBottom.toggles[1]", "call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank");
+		s.Run("click GUIDialogWarning.ok", "click HangarControler.mainButton", "click GUIFlagsBottom.toggles[1]", "call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank");
 		string screen = s.Show();
 		Assert.Contains("UPGRADE_TANK/gun [on]", screen);
 		Assert.Contains("UPGRADE_TANK/armor [not interactable]", screen);
 		Assert.DoesNotContain("levelArmorText", screen);
-		s.Run("click HangarControler.mainButton", "click GUIFlagsBottom.toggles[2]", "call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank");
+		s.Run("click HangarControler.mainButton", "click HangarControler.mainButton", "click GUIFlagsBottom.toggles[2]", "call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank");
 		Assert.Contains("UPGRADE_TANK/priceText \"200\" {FF0000}", s.Show());
 		s.Run("click GUIUpgradeTank.upgradeButton", "click GUIDialog2Buttons.green");
 		Assert.Contains("GOLD_OPERATIONS/exchangeTab [on]", s.Show());
@@ -347,7 +347,7 @@ public class HangarRuleTests {
 	[Fact]
 	public void TheLaboratoryLocksByNationLevelAndAsksForGold() {
 		using Session s = new Session("--player", "Maria").Hangar();
-		s.Run("click GUIFlagsBottom.toggles[2]", "call HangarControler.onLaboratoryClick");
+		s.Run("click HangarControler.mainButton", "click GUIFlagsBottom.toggles[2]", "call HangarControler.onLaboratoryClick");
 		Assert.Contains("SkillPanel/needNationLevel \"Needs nation level 3\"", s.Show());
 		Assert.DoesNotContain("LABORATORY/bottom", s.Show());
 		s.Run("click GUILaboratory.tankWidgets[1]");

@@ -15,6 +15,9 @@ using Xunit;
 public class Session : IDisposable {
 	public StringWriter output = new StringWriter();
 	public GameServer server;
+	/// <summary>Output lines this test expects that would otherwise fail it (see Dispose).</summary>
+	public List<string> expected = new List<string>();
+	static readonly string[] faults = {"Exception: ", "cannot click ", "nothing active at "};
 
 	public Session(params string[] args) {
 		reset();
@@ -84,7 +87,10 @@ public class Session : IDisposable {
 		return Until(() => { lock (server) return server.received.Contains(request); });
 	}
 
+	/// <summary>A logged exception, or a command that found nothing to click, fails the test unless expected.</summary>
 	public void Dispose() {
 		server?.Stop();
+		string fault = output.ToString().Split('\n').FirstOrDefault(l => faults.Any(l.Contains) && !expected.Any(l.Contains));
+		Assert.True(fault == null, fault + "\n" + output);
 	}
 }

@@ -514,7 +514,8 @@ public class GameServer {
 
 	/// <summary>
 	/// The game's key scripts (a 32-character key, else an empty reply), VK's users.get and
-	/// friends.getAppUsers, the Graph API's user and friends, and the avatar images.
+	/// friends.getAppUsers, the Graph API's user and friends (an error object without a token), and
+	/// the avatar images.
 	/// </summary>
 	byte[] web(string path, System.Collections.Specialized.NameValueCollection query) {
 		string[] parts = path.Trim('/').Split('/');
@@ -534,9 +535,12 @@ public class GameServer {
 				: (object)new { response = found.Select(p => new { id = p.socialId, first_name = p.firstName, last_name = p.lastName, photo_200 = "https://api.vk.com/ava/" + p.socialId + ".png" }) };
 		} else if (path == "/method/friends.getAppUsers" && me != null) {
 			json = new { response = me.friends.Where(f => player(2, f) != null) };
-		} else if (path == "/me/friends" && me != null) {
+		} else if (me == null && (parts.Length == 1 || path == "/me/friends")) {
+			// The Graph API's answer to a call without a valid access token.
+			json = new { error = new { message = "An active access token must be used.", type = "OAuthException", code = 2500 } };
+		} else if (path == "/me/friends") {
 			json = new { data = me.friends.Select(f => player(1, f)).Where(f => f != null).Select(f => new { id = f.socialId + "", name = f.name }) };
-		} else if (parts.Length == 1 && players.Find(p => p.social == 1 && p.socialId + "" == parts[0]) is ServerPlayer fb && me != null) {
+		} else if (parts.Length == 1 && players.Find(p => p.social == 1 && p.socialId + "" == parts[0]) is ServerPlayer fb) {
 			json = new { id = parts[0], name = fb.name, picture = new { data = new { url = "https://graph.facebook.com/ava/" + parts[0] + ".png" } } };
 		} else {
 			return null;

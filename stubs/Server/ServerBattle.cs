@@ -211,10 +211,13 @@ public class ServerBattle {
 		if (win) campaign.wins++;
 		else campaign.defeats++;
 		player.rating = Math.Max(0, player.rating + (win ? 10 : -5));
-		foreach (BattleTank bt in own) {
+		// Each tank's own gain: none for the premium tank, up to its cap for the others.
+		Dictionary<BattleTank, int> gains = own.ToDictionary(bt => bt, bt => {
 			Tank t = campaign.tanks.Find(x => x.id == bt.id);
+			int before = t.xp;
 			if (!t.infoTank.isPremium) t.xp = Math.Min(t.xp + xp, t.infoTank.xp);
-		}
+			return t.xp - before;
+		});
 		int level = campaign.level;
 		while (server.levels.TryGetValue(campaign.level + 1, out int next) && campaign.xp >= next) campaign.level++;
 		if (win && region != null) {
@@ -244,7 +247,7 @@ public class ServerBattle {
 			pw.writeByte((byte)own.Count);
 			foreach (BattleTank t in own) {
 				pw.writeInt(t.infoTank.id);
-				pw.writeInt(xp);
+				pw.writeInt(gains[t]);
 			}
 		}
 		server.send(player, pw);

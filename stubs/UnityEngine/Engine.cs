@@ -138,18 +138,17 @@ namespace UnityEngine {
 		public bool isDone { get { return task.IsCompleted; } }
 		/// <summary>Empty when the request failed, as in Unity.</summary>
 		public string text { get { return task.IsCompletedSuccessfully ? System.Text.Encoding.UTF8.GetString(task.Result) : ""; } }
-		public Texture2D texture { get { return new Texture2D { name = url }; } }
+		/// <summary>Named after the URL once downloaded; null when the request failed.</summary>
+		public Texture2D texture { get { return task.IsCompletedSuccessfully ? new Texture2D { name = url } : null; } }
 	}
 
 	public class Camera : Behaviour {
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 	}
 
-	/// <summary>No audio device: it only records that it played.</summary>
+	/// <summary>No audio device: what it would play is written to the output.</summary>
 	public class AudioSource : Behaviour {
-		public int plays;
-
-		public void Play() { plays++; }
+		public void Play() { Player.Write("AudioSource.Play"); }
 	}
 
 	public enum TextAnchor { UpperLeft }

@@ -1,6 +1,6 @@
-// Stand-in for Unity's UI (UnityEngine.UI), its events (UnityEngine.Events) and the pointer data of
-// UnityEngine.EventSystems: the controls the project uses, with Unity's rules for Toggle and
-// ToggleGroup. Nothing is drawn; the host reads the controls' state.
+// Stand-in for Unity's UI (UnityEngine.UI), its events (UnityEngine.Events) and the pointer data and
+// EventTrigger of UnityEngine.EventSystems: the controls the project uses, with Unity's rules for
+// Toggle and ToggleGroup. Nothing is drawn; the host reads the controls' state and passes drags.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -41,6 +41,24 @@ namespace UnityEngine.EventSystems {
 
 	public class PointerEventData : BaseEventData {
 		public Vector2 delta;
+	}
+
+	public enum EventTriggerType { Drag }
+
+	/// <summary>Hands the pointer events it receives to the entries wired for them.</summary>
+	public class EventTrigger : MonoBehaviour {
+		public class TriggerEvent : UnityEvent<BaseEventData> {}
+
+		public class Entry {
+			public EventTriggerType eventID;
+			public TriggerEvent callback = new TriggerEvent();
+		}
+
+		public List<Entry> triggers = new List<Entry>();
+
+		public virtual void OnDrag(PointerEventData eventData) {
+			foreach (Entry e in triggers) if (e.eventID == EventTriggerType.Drag) e.callback.Invoke(eventData);
+		}
 	}
 }
 
