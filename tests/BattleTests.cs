@@ -11,9 +11,12 @@ public class BattleTests {
 		return "click Cells." + t.x + "," + t.y;
 	}
 
-	/// <summary>Attacks on the first enemy alive until the results show, a request each half second.</summary>
+	/// <summary>Attacks on the first enemy alive until the results show, a request each half second; fails after 40.</summary>
 	static void attack(Session s) {
-		while (!s.Shows("Result", 0.6f)) s.Run(enemy());
+		for (int i = 0; !s.Shows("Result", 0.6f); i++) {
+			Assert.True(i < 40, "the battle did not end");
+			s.Run(enemy());
+		}
 	}
 
 	/// <summary>Artillery and aviation on the first enemy alive, then attacks.</summary>
@@ -54,6 +57,8 @@ public class BattleTests {
 		Assert.Contains("Canvas/Results/xpText \"+100\"", screen);
 		Assert.Contains("Canvas/Results/resText \"+1,000\"", screen);
 		Assert.Contains("Canvas/Results/tank4/descriptionLabel \"Wespe\"", screen);
+		Assert.Contains("Canvas/Results/tank1/xpLabel \"+0 XP\"", screen);
+		Assert.Contains("Canvas/Results/tank2/xpLabel \"+100 XP\"", screen);
 		s.Run("click GUIResultController.ok");
 		Assert.True(s.Shows("MainInfo/Resources/text \"6,000\""));
 		Assert.Equal(13, MainUser.campaigns[0].wins);
@@ -103,6 +108,17 @@ public class BattleRuleTests {
 		Assert.True(s.Shows("HPBar/cont/premStar [sprite GUI/premStar]"));
 		Assert.Contains("HPBar/cont/tankLabel \"Pz.Kpfw. 35 (t)\"", s.Show());
 		Assert.Contains("Canvas/SkillPanel/premiumTank [on] [not interactable]", s.Show());
+	}
+
+	[Fact]
+	public void AVkPlayersBattleAgainstAFacebookPlayerGoesOnWithoutTheEnemysAvatar() {
+		using Session s = new Session("--player", "Maria").Hangar();
+		s.Send("call HangarControler.onBattle");
+		Assert.True(s.Shows("Canvas/Timer/turnText \"Your turn\""));
+		Assert.True(s.Received("/2001"));
+		s.Send("call BattleController.skipTurn");
+		Assert.True(s.Shows("Canvas/Timer/turnText \"Your turn\""));
+		Assert.DoesNotContain("RightAvatar/uiTexture", s.Show());
 	}
 
 	/// <summary>A results prefab over the screen, as BattleController.showResult puts it, alone.</summary>

@@ -46,6 +46,8 @@ public class HangarTests {
 		Assert.Contains("Level/text \"2\"", screen);
 		Assert.Contains("Level/progress/percentsText \"25%\"", screen);
 		Assert.Contains("FlagsBottom/USSR [on]", screen);
+		s.Run("call HangarControler.onTankPlantClick");
+		Assert.DoesNotContain("FlagsBottom", s.Show());
 	}
 
 	[Fact]
@@ -68,6 +70,7 @@ public class HangarTests {
 		using Session s = new Session().Hangar();
 		s.Run("click GUIFlagsBottom.toggles[1]", "call HangarControler.onTankPlantClick", "click GUITankPlant.widgets[2]");
 		Assert.Equal(new[] {"T-26", "SU-76", "SU-5"}, all(s.Show(), "DialogAddTank/tank\\d/nameText \"([^\"]+)\""));
+		Assert.DoesNotMatch("DialogAddTank/tank\\d/star", s.Show());
 		s.Run("click GUIDialogAddTank.widgets[2]", "click GUIDialogAddTank.green");
 		Assert.True(s.Shows("container/TankWidget/nameText \"SU-5\""));
 		Assert.DoesNotContain("AddTankWidget", s.Show());
@@ -162,9 +165,12 @@ public class HangarTests {
 		Assert.Contains("Gold/package2/descrText \"300 gold + 30 bonus\"", screen);
 		Assert.Contains("Gold/package7/priceText \"99.99 USD\"", screen);
 		Assert.Contains("GOLD_OPERATIONS/Gold/priceText \"1.99 USD\"", screen);
+		Assert.Contains("GOLD_OPERATIONS/premiumTab/premium \"Premium\" {879CA7}", screen);
+		bool answered = false;
+		Messages.instance.onUpdateUser += () => answered = true;
 		s.Run("click GUIGoldTab.Buy");
 		Assert.Contains("ExternalCall Order(10)", s.output.ToString());
-		Assert.True(s.Received("254 1"));
+		Assert.True(s.Until(() => answered));
 		Assert.Equal(2000, MainUser.gold);
 	}
 
@@ -214,8 +220,11 @@ public class HangarTests {
 		s.Run("click GUIFriends.InviteButton", "click GUIFriends.container[0]");
 		Assert.Contains("ExternalCall Invite()", s.output.ToString());
 		Assert.True(s.Shows("Canvas/FriendTop/text \"Maria Sokolova\""));
+		Assert.Contains("FRIEND_INFO/REICH [on]", s.Show());
 		s.Run("click GUIFriendInfo.toggles[1]");
 		string screen = s.Show();
+		Assert.Contains("FRIEND_INFO/REICH/default [sprite GUI/Flags/REICH]", screen);
+		Assert.Contains("FRIEND_INFO/USSR/checked [sprite GUI/Flags/USSRChecked]", screen);
 		Assert.Contains("FRIEND_INFO/USSRWins \"75%\"", screen);
 		Assert.Contains("FRIEND_INFO/personalRating \"1,500\"", screen);
 		Assert.Equal(new[] {"T-26", "SU-76", "SU-5"}, all(screen, "content/TankWidget/nameText \"([^\"]+)\""));
@@ -251,7 +260,10 @@ public class HangarTests {
 		using Session s = new Session("--player", "Alexei").Hangar();
 		s.Send("call HangarControler.onBattle");
 		Assert.True(s.Shows("Canvas/Timer/turnText \"Your turn\""));
-		while (!s.Show().Contains("Canvas/Results")) s.Send("call BattleController.skipTurn");
+		for (int i = 0; !s.Show().Contains("Canvas/Results"); i++) {
+			Assert.True(i < 40, "the battle did not end");
+			s.Send("call BattleController.skipTurn");
+		}
 		s.Run("click GUIResultController.ok");
 		Assert.True(s.Shows("Canvas/DialogNewLevel/descr \"You have reached level 3!\""));
 		Assert.Contains("Canvas/DialogNewLevel/REICH [sprite GUI/Flags/REICH]", s.Show());
@@ -393,6 +405,60 @@ public class HangarRuleTests {
 		Assert.True(s.Shows("Leaderboard/userRating/placeText \"4\""));
 		Assert.Contains("Leaderboard/userRating/ratingText \"900\"", s.Show());
 		Assert.Equal(3, Regex.Matches(s.Show(), "content/PlayerRating/placeText").Count);
+		s.Run("click GUIRatingPanel.userRating");
+		Assert.Contains("ExternalEval window.open('https://www.facebook.com/2001','_blank')", s.output.ToString());
+	}
+
+	[Fact]
+	public void OnlyTheSelectedNationsMapPulsesItsNextTarget() {
+		using Session s = new Session().Hangar();
+		s.Run("call HangarControler.onSingleMapClick", "click HangarControler.mainButton", "click GUIFlagsBottom.toggles[2]", "call HangarControler.onSingleMapClick");
+		string kiev = Regex.Match(s.Show(), "map/Kiev .*").Value;
+		s.Run("wait 0.2");
+		Assert.Equal("map/Kiev [sprite GUI/Map/Kiev] {FF000090}", kiev);
+		Assert.Equal(kiev, Regex.Match(s.Show(), "map/Kiev .*").Value);
+	}
+
+	[Fact]
+	public void FriendsThatArriveWhileTheHangarIsUpAreDrawnAfresh() {
+		using Session s = new Session().Hangar();
+		int answers = 0;
+		Messages.instance.onSetFriends += () => answers++;
+		Data.instance.friends.Clear();
+		s.Run("call GUIFriends.init");
+		Assert.Contains("HOME/Friends/noFriends \"None of your friends play yet.\"", s.Show());
+		int views() => Regex.Matches(s.Show(), "HOME/Friends/container/FriendView/avaImage \\[texture").Count;
+		for (int i = 1; i <= 2; i++) {
+			Data.instance.friends.Clear();
+			Game.instance.socialAPI.getAppFriends();
+			Assert.True(s.Until(() => answers == i && views() > 0));
+			s.Run("wait 0.55");
+			Assert.Equal(1, views());
+		}
+		Assert.DoesNotContain("noFriends", s.Show());
+	}
+
+	[Fact]
+	public void ASwitchedToggleClicksOnceOnSwitchingOn() {
+		using Session s = new Session().Hangar();
+		void switches(params string[] commands) {
+			foreach (string c in commands) {
+				int clicks = Regex.Matches(s.output.ToString(), "AudioSource.Play").Count;
+				s.Run(c);
+				Assert.Equal(clicks + 1, Regex.Matches(s.output.ToString(), "AudioSource.Play").Count);
+			}
+		}
+		switches("click GUIFlagsBottom.toggles[1]");
+		s.Run("call HangarControler.onTankPlantClick");
+		switches("click GUITankPlant.widgets[1]");
+		s.Run("call GUITankPlant.onUpgradeTank");
+		switches("click GUIUpgradeTank.toggleArmor");
+		s.Run("click HangarControler.mainButton", "click HangarControler.mainButton", "call HangarControler.onLaboratoryClick");
+		switches("click GUILaboratory.tankWidgets[0]", "click GUILaboratory.skillWidgets[1]");
+		s.Run("click HangarControler.mainButton");
+		s.Send("click GUIFriends.container[0]");
+		Assert.True(s.Shows("Canvas/FriendTop/text"));
+		switches("click GUIFriendInfo.toggles[2]");
 	}
 
 	[Fact]

@@ -49,10 +49,14 @@ public class Session : IDisposable {
 		return this;
 	}
 
-	/// <summary>Signs in and waits for the hangar, then half a second, as a player looks before clicking.</summary>
+	/// <summary>
+	/// Signs in and waits for the hangar and the request for the app friends, if any, then half a
+	/// second, as a player looks before clicking: the client drops a request sent sooner.
+	/// </summary>
 	public Session Hangar() {
 		Start();
 		Assert.True(Until(() => Game.instance && Game.instance.state == State.HANGAR && HangarControler.instance && Shows("MainInfo/text")), output.ToString());
+		Until(() => { lock (server) return server.received.Contains("5"); }, 2);
 		Until(() => false, 0.55f);
 		return this;
 	}

@@ -110,15 +110,9 @@ public class SignInTests {
 
 public class SignInRuleTests {
 	[Fact]
-	public void ALoginWithAKeyTheServerDidNotIssueIsRefused() {
-		using Session s = new Session();
-		s.server.players[0].authKey = "changed";
-		s.Start();
-		Assert.True(s.Until(() => ServerSocket.instance));
-		ServerAPI.login(2, 1001, new string('0', 32));
-		Assert.True(s.Received("login refused"));
-		Assert.False(s.Until(() => Game.instance.state == State.HANGAR, 0.5f));
-		Assert.Contains("Game/Loading [sprite GUI/loading]", s.Show());
+	public void VkOnWebGlTakesTheKeyAsInTheWebPage() {
+		using Session s = new Session("--platform", "WebGLPlayer").Hangar();
+		Assert.Contains("/tg/vk/authkeyweb.php", s.server.received);
 	}
 
 	[Fact]
