@@ -76,7 +76,7 @@ static class Build {
 		return on => { if (on) click(); };
 	}
 
-	/// <summary>A toggle with T on it, the method of T that click names run on switching on.</summary>
+	/// <summary>A toggle with T on it; the method of T that click names runs on switching on.</summary>
 	public static T Tgl<T>(string name, Transform parent, ToggleGroup group, Func<T, UnityAction> click, Action<T> setup = null, params UnityAction<bool>[] changed) where T : Component {
 		Toggle t = Tgl(name, parent, group, changed);
 		T c = Add(t.gameObject, setup);

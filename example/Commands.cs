@@ -10,8 +10,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The player's commands: call Type.method [args], click Type.path, drag Type.path dx,
-/// set Type.path value, wait seconds, show and quit. A path starts at the first active component of the type on which it
-/// leads somewhere, and follows
+/// set Type.path value, wait seconds, show and quit. A path starts at the first active component of
+/// the type on which it leads somewhere, and follows
 /// fields, properties, child objects by name and [index] (of a list, or a transform's children).
 /// </summary>
 public static class Commands {

@@ -46,7 +46,9 @@ public class HangarTests {
 		Assert.Contains("Level/text \"2\"", screen);
 		Assert.Contains("Level/progress/percentsText \"25%\"", screen);
 		Assert.Contains("FlagsBottom/USSR [on]", screen);
-		s.Run("call HangarControler.onTankPlantClick");
+		s.expected.Add("nothing active at GUIFlagsBottom");
+		s.Run("call HangarControler.onTankPlantClick", "click GUIFlagsBottom.toggles[2]");
+		Assert.Contains("nothing active at GUIFlagsBottom.toggles[2]", s.output.ToString());
 		Assert.DoesNotContain("FlagsBottom", s.Show());
 	}
 
