@@ -24,8 +24,8 @@ public class GUIBattleAvatar : MonoBehaviour {
 				} else {
 					if (campaign.social == (int)Social.FB) {
 						FBApi fbApi = Game.instance.gameObject.GetComponent<FBApi> ();
-						// The handler stays subscribed until an avatar for socialId arrives;
-						// replies for other ids are ignored.
+						// The handler stays subscribed until an avatar for socialId arrives or
+						// this avatar is destroyed; replies for other ids are ignored.
 						fbApi.onAvatarLoaded += onUserAvatarLoaded;
 						fbApi.getAvatar (socialId);
 					} else if (campaign.social == (int)Social.VK) {
@@ -86,6 +86,13 @@ public class GUIBattleAvatar : MonoBehaviour {
 					vkApi.onAvatarLoaded -= onUserAvatarLoaded;
 				}
 			}
+		}
+	}
+
+	void OnDestroy(){
+		if (Game.instance != null) {
+			Game.instance.gameObject.GetComponent<FBApi> ().onAvatarLoaded -= onUserAvatarLoaded;
+			Game.instance.gameObject.GetComponent<VKApi> ().onAvatarLoaded -= onUserAvatarLoaded;
 		}
 	}
 }

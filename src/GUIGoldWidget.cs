@@ -12,6 +12,7 @@ public class GUIGoldWidget : MonoBehaviour {
 	public Text priceText;
 
 	public void init(){
+		Localization.instance.onUpdateLanguage -= onUpdateLanguage;
 		Localization.instance.onUpdateLanguage += onUpdateLanguage;
 		onUpdateLanguage();
 	}

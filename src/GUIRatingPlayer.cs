@@ -77,4 +77,12 @@ public class GUIRatingPlayer : MonoBehaviour
 			}
 		}
     }
+
+	void OnDestroy()
+	{
+		if (Game.instance != null) {
+			Game.instance.gameObject.GetComponent<FBApi> ().onAvatarLoaded -= new SocialAPI.avatarDelegate (onUserAvatarLoaded);
+			Game.instance.gameObject.GetComponent<VKApi> ().onAvatarLoaded -= new SocialAPI.avatarDelegate (onUserAvatarLoaded);
+		}
+	}
 }

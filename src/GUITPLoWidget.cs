@@ -15,6 +15,11 @@ public class GUITPLoWidget : MonoBehaviour
 		onUpdateLanguage ();
 	}
 
+	void OnDestroy ()
+	{
+		Localization.instance.onUpdateLanguage -= new Localization.updateLanguage (onUpdateLanguage);
+	}
+
 	/// <summary>
 	/// Runs at start and on each language change; %1 in the template becomes the level.
 	/// </summary>

@@ -28,6 +28,7 @@ public class GUIUpgradeTank : MonoBehaviour
 	public void init(Tank t)
 	{
 		tank = t;
+		Messages.instance.onUpdateCampaign -= updateCampaign;
 		Messages.instance.onUpdateCampaign += updateCampaign;
 		toggleGun.isOn = true;
 		build();

@@ -31,6 +31,8 @@ public class BattleTests {
 	[Fact]
 	public void ABattleFromTheHangarIsFoughtToItsResultsAndBackToTheHangar() {
 		using Session s = new Session().Hangar();
+		// The upgrade screen opened twice must leave no handler that the campaign's update reaches after the hangar.
+		s.Run("call HangarControler.onTankPlantClick", "call GUITankPlant.onUpgradeTank", "click HangarControler.mainButton", "call GUITankPlant.onUpgradeTank", "click HangarControler.mainButton", "click HangarControler.mainButton");
 		s.Send("click GUIBattleButton.gameObject");
 		Assert.True(s.Shows("Canvas/Timer/turnText \"Your turn\" {4D9F24}"));
 		Assert.True(s.Shows("Canvas/RightAvatar/uiTexture [texture https://api.vk.com/ava/1002.png]"));
