@@ -25,8 +25,7 @@ public class GUIDialogNewLevel : MonoBehaviour {
 		if(Game.instance.socialAPI.social == Social.FB) {
 			string path = string.Empty;
 			string level = string.Empty;
-			// A type other than 1 to 3 leaves path empty, and the Uri constructor then throws on
-			// the empty string.
+			// A type other than 1 to 3 has no picture, and the link is shared without one.
 			switch(campaign.type) {
 				case 1:
 					path = "https://game.example/tg/img/G_EN.png";
@@ -46,7 +45,7 @@ public class GUIDialogNewLevel : MonoBehaviour {
 				new System.Uri("https://fb.me/YOUR_APP_LINK_ID"),
 				"Tanks and Generals",
 				"I have reached level " + campaign.level + level,
-				new System.Uri(path),
+				path == string.Empty ? null : new System.Uri(path),
 				ShareCallback
 				);
 		} else if(Game.instance.socialAPI.social == Social.VK) {
@@ -79,8 +78,7 @@ public class GUIDialogNewLevel : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The reward request is sent only when there is no error, no cancel and no post id; a result
-	/// that carries a post id is logged but gets no reward.
+	/// The reward request is sent when there is no error and no cancel, with or without a post id.
 	/// </summary>
 	void ShareCallback(Facebook.Unity.IShareResult result) {
 		if (result.Cancelled || !string.IsNullOrEmpty(result.Error))
@@ -89,6 +87,7 @@ public class GUIDialogNewLevel : MonoBehaviour {
 		}
 		else if (!string.IsNullOrEmpty(result.PostId))
 		{
+			ServerAPI.mess254(4);
 			Debug.Log(result.PostId);
 		}
 		else

@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity), a sign-in, social and billing service: it logs in
 // as the user the host names (with the access token the server stand-in issued), writes to the
-// output what a share, request or invite would post, and answers every payment unpaid.
+// output what a share, request or invite would post (a share answers with its post id), and answers
+// every payment unpaid.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -35,6 +36,7 @@ namespace Facebook.Unity {
 	public static class FB {
 		/// <summary>The host's part: who signs in, and the token the server stand-in issued for them.</summary>
 		public static string userId, accessToken;
+		static int posts;
 
 		public static void Init(InitDelegate onInitComplete) {
 			onInitComplete();
@@ -47,7 +49,7 @@ namespace Facebook.Unity {
 
 		public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback) {
 			Debug.Log("FB.ShareLink " + contentURL + " \"" + contentTitle + "\" \"" + contentDescription + "\" " + photoURL);
-			callback?.Invoke(new Result());
+			callback?.Invoke(new Result { PostId = userId + "_" + ++posts });
 		}
 
 		public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback) {
