@@ -113,8 +113,9 @@ public class HangarControler : MonoBehaviour {
 			Messages.instance.onSetCampaigns -= setCampaigns;
 			Messages.instance.onUpdateCampaign -= updateCampaign;
 		}
-		// Clearing the static lets a newly loaded hangar become the instance.
-		instance = null;
+		// Clearing the static lets a newly loaded hangar become the instance; a second hangar that
+		// destroyed itself leaves the first one in place.
+		if (instance == this) instance = null;
 	}
 
 	// buttons

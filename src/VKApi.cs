@@ -116,7 +116,7 @@ public class VKApi : SocialAPI
         IDictionary response = null;
         response = (IDictionary)MiniJSON.Json.Deserialize(www.text);
         List<Friend> friends = Data.instance.friends;
-        foreach (IDictionary item in (IList)response["response"])
+        foreach (IDictionary item in (IList)response["response"] ?? new ArrayList())
         {
             // Entries without photo_200 are left out of both the friend list and the server
             // request.
