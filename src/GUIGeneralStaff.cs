@@ -64,8 +64,8 @@ public class GUIGeneralStaff : MonoBehaviour {
 				researchedWidget.GetComponent<GUIResearchWidget>().init(info);
 			}
 			GameObject arrow = null;
-			// Root tanks (parent 0) get no arrow; every other tank gets an arrow placed before its
-			// widget.
+			// The last tank of a line (parent 0) gets no arrow; every other tank gets an arrow after
+			// its widget, pointing to the next tank.
 			if(info.parent != 0){
 				arrow = Instantiate(Arrow) as GameObject;
 			}

@@ -23,7 +23,7 @@ public class GUIResearchWidget : MonoBehaviour {
 
 		bool exlp = false;
 		foreach(InfoTank e in MainUser.exploredTanks){
-			// Researchable means some explored tank is this tank's parent.
+			// Researchable means this tank is next in an explored tank's line (its parent).
 			if(infoTank.id == e.parent) exlp = true;
 		}
 		countText.text = Data.priceToFormat(infoTank.cost);
