@@ -16,7 +16,7 @@ public class GUIRating : MonoBehaviour
 	void Start ()
 	{
         // Refreshes the place once the server sends the ratings list.
-        Messages.instance.onRating += new Messages.updateRating(onRating);
+        Messages.instance.onRating += onRating;
 	}
 
 	public void init(){
@@ -71,6 +71,6 @@ public class GUIRating : MonoBehaviour
 
     private void OnDestroy()
     {
-        Messages.instance.onRating -= new Messages.updateRating(onRating);
+        Messages.instance.onRating -= onRating;
     }
 }

@@ -8,7 +8,7 @@ public class GUIRatingPanel : MonoBehaviour {
 	public GUIRatingPlayer userRating;
 
 	void Start () {
-        Messages.instance.onRating += new Messages.updateRating(init);
+        Messages.instance.onRating += init;
         if (MainUser.userRatings!=null)
         {
             init();
@@ -60,6 +60,6 @@ public class GUIRatingPanel : MonoBehaviour {
 
     private void OnDestroy()
     {
-        Messages.instance.onRating -= new Messages.updateRating(init);
+        Messages.instance.onRating -= init;
     }
 }

@@ -28,12 +28,12 @@ public class GUIRatingPlayer : MonoBehaviour
             FBApi api = Game.instance.gameObject.GetComponent<FBApi>();
             // Subscribed before the request so a quick reply is not missed; every row shares this
             // event and filters by id on arrival.
-            api.onAvatarLoaded += new SocialAPI.avatarDelegate(onUserAvatarLoaded);
+            api.onAvatarLoaded += onUserAvatarLoaded;
             api.getAvatar(userRating.socialId, 100);
 		}
 		else if(userRating.social == 2){
 			VKApi api = Game.instance.gameObject.GetComponent<VKApi>();
-			api.onAvatarLoaded += new SocialAPI.avatarDelegate(onUserAvatarLoaded);
+			api.onAvatarLoaded += onUserAvatarLoaded;
 			api.getAvatar(userRating.socialId);
 		}
 	}
@@ -70,10 +70,10 @@ public class GUIRatingPlayer : MonoBehaviour
 			avaImage.texture = texture;
 			if (userRating.social == 1) {
 				var api = Game.instance.gameObject.GetComponent<FBApi> ();
-				api.onAvatarLoaded -= new SocialAPI.avatarDelegate (onUserAvatarLoaded);
+				api.onAvatarLoaded -= onUserAvatarLoaded;
 			} else if (userRating.social == 2) {
 				var api = Game.instance.gameObject.GetComponent<VKApi> ();
-				api.onAvatarLoaded -= new SocialAPI.avatarDelegate (onUserAvatarLoaded);
+				api.onAvatarLoaded -= onUserAvatarLoaded;
 			}
 		}
     }
@@ -81,8 +81,8 @@ public class GUIRatingPlayer : MonoBehaviour
 	void OnDestroy()
 	{
 		if (Game.instance != null) {
-			Game.instance.gameObject.GetComponent<FBApi> ().onAvatarLoaded -= new SocialAPI.avatarDelegate (onUserAvatarLoaded);
-			Game.instance.gameObject.GetComponent<VKApi> ().onAvatarLoaded -= new SocialAPI.avatarDelegate (onUserAvatarLoaded);
+			Game.instance.gameObject.GetComponent<FBApi> ().onAvatarLoaded -= onUserAvatarLoaded;
+			Game.instance.gameObject.GetComponent<VKApi> ().onAvatarLoaded -= onUserAvatarLoaded;
 		}
 	}
 }

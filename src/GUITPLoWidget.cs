@@ -11,13 +11,13 @@ public class GUITPLoWidget : MonoBehaviour
 
 	void Start ()
 	{
-		Localization.instance.onUpdateLanguage += new Localization.updateLanguage (onUpdateLanguage);
+		Localization.instance.onUpdateLanguage += onUpdateLanguage;
 		onUpdateLanguage ();
 	}
 
 	void OnDestroy ()
 	{
-		Localization.instance.onUpdateLanguage -= new Localization.updateLanguage (onUpdateLanguage);
+		Localization.instance.onUpdateLanguage -= onUpdateLanguage;
 	}
 
 	/// <summary>

@@ -15,11 +15,11 @@ public class GUITPPanel : MonoBehaviour
 	public GUINextTankWidget nextTankWidget;
 
 	void Start () {
-		Messages.instance.onExploreTank += new Messages.updateUserDelegate (updateCampaign);
+		Messages.instance.onExploreTank += updateCampaign;
 	}
 
 	void OnDestroy () {
-		Messages.instance.onExploreTank -= new Messages.updateUserDelegate (updateCampaign);
+		Messages.instance.onExploreTank -= updateCampaign;
 	}
 
 	/// <summary>
