@@ -12,7 +12,7 @@ public class GUIRatingPlayer : MonoBehaviour
 
 	/// <summary>
 	/// Fills one leaderboard row; the current user is highlighted and uses the cached avatar,
-	/// others load avatars from Facebook (1) or VK (2).
+	/// others load avatars from Facebook or VK.
 	/// </summary>
 	public void init(UserRating ur)
 	{
@@ -24,14 +24,14 @@ public class GUIRatingPlayer : MonoBehaviour
             placeText.color = ratingText.color = Data.HexToColor("FFC854");
             avaImage.texture = MainUser.avaTex;
         }
-        else if (userRating.social == 1){
+        else if (userRating.social == (int)Social.FB){
             FBApi api = Game.instance.gameObject.GetComponent<FBApi>();
             // Subscribed before the request so a quick reply is not missed; every row shares this
             // event and filters by id on arrival.
             api.onAvatarLoaded += onUserAvatarLoaded;
             api.getAvatar(userRating.socialId, 100);
 		}
-		else if(userRating.social == 2){
+		else if(userRating.social == (int)Social.VK){
 			VKApi api = Game.instance.gameObject.GetComponent<VKApi>();
 			api.onAvatarLoaded += onUserAvatarLoaded;
 			api.getAvatar(userRating.socialId);
@@ -41,7 +41,7 @@ public class GUIRatingPlayer : MonoBehaviour
     public void onClick()
     {
         ClickSound.play();
-        if (userRating.social == 1)
+        if (userRating.social == (int)Social.FB)
         {
 			// The web player opens the profile in a new browser tab through JavaScript; other
 			// platforms use OpenURL.
@@ -52,7 +52,7 @@ public class GUIRatingPlayer : MonoBehaviour
             	Application.OpenURL("https://www.facebook.com/" + userRating.socialId);
 			}
         }
-		else if(userRating.social == 2){
+		else if(userRating.social == (int)Social.VK){
 			if(Application.isWebPlayer){
 				string url = "https://vk.com/id" + userRating.socialId;
 				Application.ExternalEval("window.open('" + url + "','_blank')");
@@ -68,10 +68,10 @@ public class GUIRatingPlayer : MonoBehaviour
 		// arrives, so a null texture keeps it listening.
 		if (userId == userRating.socialId && texture != null) {
 			avaImage.texture = texture;
-			if (userRating.social == 1) {
+			if (userRating.social == (int)Social.FB) {
 				var api = Game.instance.gameObject.GetComponent<FBApi> ();
 				api.onAvatarLoaded -= onUserAvatarLoaded;
-			} else if (userRating.social == 2) {
+			} else if (userRating.social == (int)Social.VK) {
 				var api = Game.instance.gameObject.GetComponent<VKApi> ();
 				api.onAvatarLoaded -= onUserAvatarLoaded;
 			}

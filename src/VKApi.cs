@@ -123,9 +123,7 @@ public class VKApi : SocialAPI
             if (item["photo_200"] != null)
             {
                 Friend friend = new Friend();
-                // 2 is the social id used for this network, matching the argument passed to
-                // getFriends.
-                friend.social = 2;
+                friend.social = (int)Social.VK;
                 friend.socialId = long.Parse(item["id"].ToString());
                 friend.avatarURL = item["photo_200"].ToString();
                 friend.name = item["first_name"].ToString() + " " + item["last_name"].ToString();
@@ -133,7 +131,7 @@ public class VKApi : SocialAPI
             }
         }
 
-        ServerAPI.getFriends(friends, 2);
+        ServerAPI.getFriends(friends, (int)Social.VK);
     }
 
     private IEnumerator waitAppFriends(WWW www)
