@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
@@ -39,7 +38,7 @@ public class GUIInfoPanel : MonoBehaviour
 
 			// Fraction between the xp of this level and the next, e.g. level at 100, next at 300,
 			// campaign xp 200 gives 50%. Any parse or null failure leaves the display unchanged.
-			perc = (float)(campaign.xp - exp) / Convert.ToSingle(exp1 - exp);
+			perc = (float)(campaign.xp - exp) / (exp1 - exp);
 			text.text = level.ToString();
 			progress.init(perc * 100);
 			

@@ -67,8 +67,7 @@ public class GUILaboratory : MonoBehaviour {
 			// level.
 			if(skillWidget.infoSkill.parent != 0) { // если максимальный уровень для скилла, то его отображать не надо
 				bottom.SetActive(true);
-				InfoSkill next_1 = Data.instance.getInfoSkill(skillWidget.infoSkill.parent);
-				if(next_1.needLevel > HangarControler.instance.currentCampaign.level) {
+				if(next.needLevel > HangarControler.instance.currentCampaign.level) {
 					bottom.SetActive(false);
 				}
 			} else {

@@ -57,7 +57,7 @@ public class GUIMainInfo : MonoBehaviour
 
 
 			}
-		}catch (System.Exception e)
+		}catch
 		{
 		}
 	}

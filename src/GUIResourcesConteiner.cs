@@ -18,9 +18,8 @@ public class GUIResourcesConteiner : MonoBehaviour
 		try
 		{
 			text.text = Data.priceToFormat(campaign.money);
-			// The campaign type's enum value indexes resSprites, so that array must follow the
-			// enum order.
-			icon.sprite = HangarControler.instance.resSprites[(int)campaign.type];
+			// The campaign type indexes resSprites, so that array must follow the nation order.
+			icon.sprite = HangarControler.instance.resSprites[campaign.type];
 		}catch
 		{
 		}	

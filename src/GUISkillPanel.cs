@@ -27,7 +27,7 @@ public class GUISkillPanel : MonoBehaviour {
 			}else{
 				w.activate(false);
 			}
-			w.levelL.text = Data.getRomeLevel(bs.infoSkill.level).ToString();
+			w.levelL.text = Data.getRomeLevel(bs.infoSkill.level);
 			w.countL.text = bs.count.ToString();
 		}
 		if(!tankWidget.isInited){

@@ -59,7 +59,6 @@ public class GUITPTankWidget : MonoBehaviour
         nameText.text = infoTank.campaign == 2 && Localization.instance.language == "Russian" ? Localization.instance.Get(infoTank.name) : infoTank.name;
 
         string spriteName = "GUI/TanksIcons/" + Data.getCampName(infoTank.campaign) + "/" + infoTank.name;
-        Object tslbSprite = Resources.Load(spriteName);
         tankSprite.sprite = Resources.Load<Sprite>(spriteName);
     }
 
@@ -84,7 +83,6 @@ public class GUITPTankWidget : MonoBehaviour
 		nameText.text = friendTank.infoTank.campaign == 2 && Localization.instance.language == "Russian"?Localization.instance.Get (friendTank.infoTank.name):friendTank.infoTank.name;
 
 		string spriteName = "GUI/TanksIcons/" + Data.getCampName (friendTank.infoTank.campaign) + "/" + friendTank.infoTank.name;
-		Object tslbSprite = Resources.Load(spriteName);
 		tankSprite.sprite = Resources.Load<Sprite> (spriteName);
 	}
 

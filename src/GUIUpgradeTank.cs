@@ -89,7 +89,7 @@ public class GUIUpgradeTank : MonoBehaviour
 		// Both stats cost the same upgradeCost.
 		priceGunText.text = priceArmorText.text = Data.priceToFormat(tank.infoTank.upgradeCost);
 
-		resImage.sprite = resImageGun.sprite = resImageArmor.sprite = HangarControler.instance.resSprites[(int)tank.campaign.type];
+		resImage.sprite = resImageGun.sprite = resImageArmor.sprite = HangarControler.instance.resSprites[tank.campaign.type];
 	}
 
 	public void onCheck(bool state)

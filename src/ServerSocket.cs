@@ -56,8 +56,7 @@ public class ServerSocket : MonoBehaviour {
        
         // The extra reachability check and its dialog are skipped in the web player.
         if (Application.isWebPlayer) return;
-        bool testint = IsConnected();
-        if (testint == false) {
+        if (!IsConnected()) {
             GameObject prefDialog = Instantiate(Resources.Load("Prefabs/GUI/Dialogs/DialogInternetCon")) as GameObject;
             prefDialog.transform.parent = GameObject.Find("Canvas").transform;
             prefDialog.transform.localScale = new Vector3(1, 1, 1);
