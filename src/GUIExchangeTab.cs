@@ -38,11 +38,11 @@ public class GUIExchangeTab : MonoBehaviour {
 
 	public void onValueChange(){
 		if(inputField.text != string.Empty){
-			string numbersViewTitle = regex.Replace(inputField.text, string.Empty);
-			Debug.Log(numbersViewTitle);
+			string digits = regex.Replace(inputField.text, string.Empty);
+			Debug.Log(digits);
 			// When parsing fails, as on an empty digit string or an overflow, price becomes 0 and
 			// the button is disabled.
-			int.TryParse(numbersViewTitle, out price);
+			int.TryParse(digits, out price);
 			// Writing the formatted text back can fire onValueChange again; the second pass parses
 			// the same digits, so the value stays the same.
 			inputField.text = Data.priceToFormat(price);

@@ -42,14 +42,14 @@ public class GUIFriendInfo : MonoBehaviour {
 		// campaigns.
 		for(int i = 0; i < friend.friendCampaigns.Count; i++){
 			FriendCampaign cp = friend.friendCampaigns[i];
-			int towin = cp.wins+cp.defeats;
-			battles+=towin;
+			int camBattles = cp.wins+cp.defeats;
+			battles+=camBattles;
 			wins+=cp.wins;
-			nationsBattles[i].text = Data.priceToFormat(towin);
+			nationsBattles[i].text = Data.priceToFormat(camBattles);
 			// The divisor is raised to 1 only after the count is shown, so a nation with no
 			// battles displays 0 battles and 0%.
-			if(towin == 0) towin = 1;
-			nationsWins[i].text = Math.Round((float)cp.wins/(float)towin*100d,2)+"%";
+			if(camBattles == 0) camBattles = 1;
+			nationsWins[i].text = Math.Round((float)cp.wins/(float)camBattles*100d,2)+"%";
 		}
 
 		personalBattles.text = Data.priceToFormat(battles);

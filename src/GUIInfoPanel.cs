@@ -20,7 +20,7 @@ public class GUIInfoPanel : MonoBehaviour
 		try
 		{
 			int exp = 0;
-			int exp1 = 0;
+			int nextExp = 0;
 			int level = campaign.level;
 			float perc = 0;
 			foreach (IDictionary i in Data.instance.expToLvl)
@@ -32,13 +32,13 @@ public class GUIInfoPanel : MonoBehaviour
 
 				if (int.Parse(i["level"].ToString()) == level + 1)
 				{
-					exp1 = int.Parse(i["xp"].ToString());		
+					nextExp = int.Parse(i["xp"].ToString());		
 				}
 			}
 
 			// Fraction between the xp of this level and the next, e.g. level at 100, next at 300,
 			// campaign xp 200 gives 50%. Any parse or null failure leaves the display unchanged.
-			perc = (float)(campaign.xp - exp) / (exp1 - exp);
+			perc = (float)(campaign.xp - exp) / (nextExp - exp);
 			text.text = level.ToString();
 			progress.init(perc * 100);
 			

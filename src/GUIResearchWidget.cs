@@ -21,15 +21,15 @@ public class GUIResearchWidget : MonoBehaviour {
 		string resourcePath = "GUI/TanksIcons/"+Data.getCampName(infoTank.campaign)+"/"+infoTank.name;
 		tankImage.sprite = Resources.Load<Sprite>(resourcePath);
 
-		bool exlp = false;
+		bool canExplore = false;
 		foreach(InfoTank e in MainUser.exploredTanks){
 			// Researchable means this tank is next in an explored tank's line (its parent).
-			if(infoTank.id == e.parent) exlp = true;
+			if(infoTank.id == e.parent) canExplore = true;
 		}
 		countText.text = Data.priceToFormat(infoTank.cost);
 		resImage.sprite = HangarControler.instance.resSprites[HangarControler.instance.currentCampaign.type];
 
-		if(exlp) {
+		if(canExplore) {
 			levelText.color = nameText.color = countText.color =  Color.white;
 		} else {
 			levelText.color = nameText.color = countText.color = Data.HexToColor("808080"); 

@@ -64,9 +64,9 @@ public class GUIResultController : MonoBehaviour {
 		} else {
 			// Without premium the base column is real and the dimmed premium column shows double.
 			wpresImage.color = wpxpText.color = wpxpImage.color = wpresText.color = new Color (1f, 1f, 1f, 0.3f);
-			Color colorhh = wpnameR.color;
-			colorhh.a=0.3f;
-			wpnameR.color = colorhh;
+			Color wpnameColor = wpnameR.color;
+			wpnameColor.a=0.3f;
+			wpnameR.color = wpnameColor;
 			wpxpText.text = "+" + Data.priceToFormat(resultsInfo.xp*2);
 			xpText.text = "+" + Data.priceToFormat (resultsInfo.xp);
 			wpresText.text = "+" + Data.priceToFormat(resultsInfo.money*2);

@@ -73,13 +73,13 @@ public class GUITankPlant : MonoBehaviour
 			{
 				foreach(GameObject go in widgets)
 				{
-					GUITPTankWidget team = go.GetComponent<GUITPTankWidget>();
-					if (team != null && team.tank.id == id)
+					GUITPTankWidget widget = go.GetComponent<GUITPTankWidget>();
+					if (widget != null && widget.tank.id == id)
 					{
 						// Set before isOn, because changing isOn raises onValueChanged and runs
 						// onCheckTank.
-						team.playSound = false;
-						team.gameObject.GetComponent<Toggle>().isOn = true;
+						widget.playSound = false;
+						widget.gameObject.GetComponent<Toggle>().isOn = true;
 						break;
 					}
 				}
@@ -282,12 +282,12 @@ public class GUITankPlant : MonoBehaviour
 	{
 		ClickSound.play();
 		// GUIUpgradeTank caps each level at 3, so a sum of 6 means both stats are maxed.
-		int active = tank.damageLevel + tank.hpLevel;
+		int levels = tank.damageLevel + tank.hpLevel;
 		if (tank.infoTank.isPremium)
 		{
 			HangarControler.instance.onDialog("DialogWarning").GetComponent<GUIDialogWarning>().text.text = Localization.instance.Get("cantUpgradePremTank");
 		}else
-		if (active < 6)
+		if (levels < 6)
 		{
 			HangarControler.instance.onUpgradeTank(tank);
 		}else
