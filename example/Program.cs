@@ -26,12 +26,12 @@ public static class Program {
 		Player.platform = Enum.Parse<RuntimePlatform>(platform == "WebPlayer" || platform == "Editor" ? "Windows" + platform : platform);
 		Player.language = Enum.Parse<SystemLanguage>(option("language", "English"));
 		Player.prefsFile = option("prefs", "player.prefs");
-		int social = option("social", "vk") == "fb" ? 1 : 2;
+		Social social = option("social", "vk") == "fb" ? Social.FB : Social.VK;
 		string who = option("player", null);
 		string[] address = option("server", null)?.Split(':');
 		if (address == null) {
 			server = new GameServer();
-			who = server.SignIn(server.players.Find(p => p.social == social && (who == null || p.firstName == who || p.socialId + "" == who)));
+			who = server.SignIn(server.players.Find(p => p.social == (int)social && (who == null || p.firstName == who || p.socialId + "" == who)));
 			address = new[] {"127.0.0.1", server.tcpPort + "", server.httpPort + ""};
 			// What a second example needs to play on this server: --server and --player.
 			Player.Write("server 127.0.0.1:" + server.tcpPort + ":" + server.httpPort);
@@ -44,7 +44,7 @@ public static class Program {
 		};
 		Scenes.Register(address[0], int.Parse(address[1]), game => {
 			// The hosting page's part: the sign-in it got, handed to the game.
-			if (social == 1) {
+			if (social == Social.FB) {
 				FB.userId = who.Split(',')[0];
 				FB.accessToken = who.Split(',')[1];
 				game.GetComponent<FBApi>().init();
